@@ -333,7 +333,7 @@ public class Ball : MonoBehaviour
                     {
                         // In real-time play only the host sends 'T' and shoots, so a non-host
                         // never shoots from here.
-                        if (MultiplayerManager.instance.currentMultiplayerRole == MultiplayerManager.MultiplayerRole.Host)
+                        if (MultiplayerManager.instance.currentMultiplayerRole == MultiplayerManager.ROLE_TYPE.MAJOR)
                         {
                             //send a data to opponent to shoot the ball
                             byte[] buff = new byte[1];

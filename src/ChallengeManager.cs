@@ -49,7 +49,7 @@ public class ChallengeManager : MonoBehaviour
 	{
 		if(GeneralManager.instance.currentGameMode == GeneralManager.GameMode.GAMEMODE_CHALLENGES)
 		{
-			if(ScoreManager.instance.levelRuns >= currentChallengeRuns)
+			if(GameManager.instance.isInGame && ScoreManager.instance.levelRuns >= currentChallengeRuns)
 			{
 				// Ends the game once per challenge. SetChallenge clears the flag for the next
 				// attempt.

@@ -19,6 +19,7 @@ public class ExitPopUpPanel : MonoBehaviour
 
     public void MoreGamesPressed()
     {
+        Application.OpenURL(FirebaseRemoteConfigManager.instance.GetRemoteConfigStringVal(FirebaseRemoteConfigManager.MORE_GAMES_LINK));
     }
 
     // Update is called once per frame

@@ -63,7 +63,7 @@ public class FirebaseRemoteConfigManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-
+        InitializeFirebase();
     }
 
     public void InitializeFirebase()

@@ -54,7 +54,7 @@ public class GameOverPanelMultiplayer : MonoBehaviour
         // Leaves the room before the results are shown. The scores are read from
         // MultiplayerManager afterwards.
         MultiplayerManager.instance.LeaveRoom();
-        if (MultiplayerManager.instance.currentBetMode==MultiplayerManager.BET_MODE.BET_1500_CASH)
+        if (MultiplayerManager.instance.currentBetMode==MultiplayerManager.BET_MODE.BET_2000_CASH)
         {
             earning = 2000;
         }

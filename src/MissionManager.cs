@@ -406,6 +406,7 @@ public class MissionManager : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		
+		if (GeneralManager.instance.currentGameMode == GeneralManager.GameMode.GAMEMODE_MISSIONS && GameManager.instance.isInGame && !GameManager.instance.isGamePaused)
+			totalTimeUsed += Time.deltaTime;
 	}
 }
