@@ -57,5 +57,6 @@ public static class Play
         Until(() => (ball.transform.position.x - batEdge) / speed <= swingSeconds / 1.2f + Host.FrameTime);
         Engine.Tap();
         Until(() => ball.ballState != BallManager.BallState.MOVING, 2);
+        Engine.Frame(Host.FrameTime);
     }
 }
