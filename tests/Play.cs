@@ -16,6 +16,7 @@ public static class Play
         UnityEngine.Random.InitState(7);
         Host.Start(save);
         if (toMainScene) Until(() => GameObject.Find("GameManager") != null, 15);
+        if (toMainScene) Engine.Frame(Host.FrameTime);
         return save;
     }
 
