@@ -29,13 +29,13 @@ public static class Host
         for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Engine.Frame(FrameTime);
     }
 
-    /// <summary>A button click: the public method on the active object of that name, in the next
-    /// frame.</summary>
+    /// <summary>A button click: the public method on the active object of that name (on one of its
+    /// scripts, or the object's own, such as SetActive), in the next frame.</summary>
     public static void Press(string objectName, string method, string arg = null)
     {
         GameObject go = GameObject.Find(objectName);
         MethodInfo m = null;
-        Component target = go?.GetComponents<Component>().FirstOrDefault(c => (m = c.GetType().GetMethod(method)) != null);
+        object target = go?.GetComponents<Component>().Concat(new UnityEngine.Object[] { go }).FirstOrDefault(c => (m = c.GetType().GetMethod(method)) != null);
         if (target == null) { Console.Error.WriteLine("No active " + objectName + " with " + method); return; }
         ParameterInfo[] ps = m.GetParameters();
         object[] args = ps.Length == 0 ? null : new[] { Convert(arg, ps[0].ParameterType) };

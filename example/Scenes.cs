@@ -72,6 +72,7 @@ public static class Scenes
         GameObject parent3D = Make("Parent3DObject", null, false);
         GameObject gamePanel = Make("GamePanel", canvas, false);
         GameObject loadingPanel = Make("LoadingPanel", canvas, false);
+        Label("LoadingText", loadingPanel, "Loading...");
         GameObject modeScreen = Make("GameModeSelectionScreen", canvas, false);
         GameObject challengeScreen = Make("ChallengeScreenPanel", canvas, false);
         GameObject missionScreen = Make("MissionScreenPanel", canvas, false);
@@ -81,10 +82,10 @@ public static class Scenes
         GameManager gm = Make<GameManager>("GameManager");
         gm.cam = cam;
         gm.countDownPanel = Make("CountDownPanel", canvas, false);
-        gm.countdown_3 = Make("Countdown3", gm.countDownPanel, false);
-        gm.countdown_2 = Make("Countdown2", gm.countDownPanel, false);
-        gm.countdown_1 = Make("Countdown1", gm.countDownPanel, false);
-        gm.countdown_GO = Make("CountdownGO", gm.countDownPanel, false);
+        gm.countdown_3 = Label("Countdown3", gm.countDownPanel, "3").gameObject;
+        gm.countdown_2 = Label("Countdown2", gm.countDownPanel, "2").gameObject;
+        gm.countdown_1 = Label("Countdown1", gm.countDownPanel, "1").gameObject;
+        gm.countdown_GO = Label("CountdownGO", gm.countDownPanel, "GO").gameObject;
         gm.ingameNotificationBG = Make("IngameNotification", canvas, false);
         gm.notificationtext = Label("IngameNotificationText", gm.ingameNotificationBG);
         gm.genericNotificationBG = Make("GenericNotification", canvas, false);
@@ -232,7 +233,9 @@ public static class Scenes
         dots.missionResultPanel = missionResult.gameObject;
         dots.challengesResultPanel = challengeResult.gameObject;
         dots.revivePanel = Make("RevivePanel", canvas, false);
+        Label("ReviveText", dots.revivePanel, "Revive for " + GameManager.CASH_FOR_REVIVE + " cash?");
         dots.rateUsPanel = Make("RateUsPanel", canvas, false);
+        Label("RateUsPanelText", dots.rateUsPanel, "Enjoying the game? Rate us");
 
         GameObject endlessBoard = Make("EndlessScoreboard", gamePanel, false);
         GameObject missionsBoard = Make("MissionsScoreboard", gamePanel, false);
@@ -275,7 +278,7 @@ public static class Scenes
         teams.teamSelectionScreen = teamScreen;
         teams.gameModeSelectionScreen = modeScreen;
         foreach (TeamSelectionManager.TEAMS team in Enum.GetValues(typeof(TeamSelectionManager.TEAMS)))
-            Make<Team>(team.ToString(), teamScreen).team = team;
+            Label(team.ToString(), teamScreen, team.ToString()).gameObject.AddComponent<Team>().team = team;
         Label("MissionText", teamScreen).gameObject.AddComponent<MissionTextOnMainMenu>();
         multiplayer.mainMenu = mainMenu;
         multiplayer.opponentWaitingScreen = Make<OpponentWaitingScreen>("OpponentWaitingScreen", canvas, false);
