@@ -71,12 +71,13 @@ public class RoundTests
     }
 
     [Fact]
-    public void BallOnTheStumpLineIsOutAndOthersAreStrikes()
+    public void BallOnTheStumpLineIsOutAndOthersAreStrikesTheThirdOut()
     {
         Play.Start();
+        Play.Cash(5000);
         Play.Mode("EndlessBattingModeSelection");
-        bool sawStrike = false, sawOut = false;
-        while (!sawStrike || !sawOut)
+        bool sawStumpOut = false, sawStrikeOut = false;
+        while (!sawStumpOut || !sawStrikeOut)
         {
             Play.Until(() => ball.ballState == BallManager.BallState.MOVING);
             int strikes = BallManager.instance.strikeBallCount;
@@ -84,18 +85,13 @@ public class RoundTests
             Play.Until(() => ball.transform.position.x < GameObject.Find("Stump").transform.position.x - 1);
             Assert.Equal(stumpLine, ball.cleanBold);
             Play.Until(() => ball.ballState != BallManager.BallState.MOVING);
-            if (stumpLine)
+            if (!stumpLine) Assert.Equal((strikes + 1) % 3, BallManager.instance.strikeBallCount);
+            if (stumpLine || strikes == 2)
             {
                 Play.Until(() => Play.Active("RevivePanel"), 3);
-                Host.Press("DotsManager", "DeclineRevive");
-                Assert.True(Play.Active("GameOverPanel"));
-                sawOut = true;
-                Host.Press("GameOverPanel", "ShowLoadningOnPlayAgain");
-            }
-            else
-            {
-                Assert.Equal((strikes + 1) % 3, BallManager.instance.strikeBallCount);
-                sawStrike = true;
+                Host.Press("DotsManager", "ReviveByCash");
+                sawStumpOut |= stumpLine;
+                sawStrikeOut |= !stumpLine;
             }
         }
     }
