@@ -141,7 +141,6 @@ namespace UnityEngine
         }
 
         public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public void Translate(Vector3 translation) => localPosition += translation;
         public void Rotate(Vector3 eulers) => rotation = Quaternion.Euler(rotation.eulerAngles + eulers);
