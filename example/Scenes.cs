@@ -103,8 +103,6 @@ public static class Scenes
         Box(gm.powerUp_Cashpack, 1.5f, 1.5f);
 
         SoundManager sound = Make<SoundManager>("SoundManager");
-        FillBlanks(sound);
-        sound.musicMainMenuAudiosSource.loop = sound.musicInGameAudiosSource.loop = true;
         Make<StoreManager>("StoreManager");
         MyCrossPromotion promotion = Make<MyCrossPromotion>("MyCrossPromotion");
         promotion.portraitAdGO = Make("PortraitAd", canvas, false);
@@ -284,16 +282,16 @@ public static class Scenes
         multiplayer.opponentWaitingScreen = Make<OpponentWaitingScreen>("OpponentWaitingScreen", canvas, false);
 
         FillBlanks();
+        sound.musicMainMenuAudiosSource.loop = sound.musicInGameAudiosSource.loop = true;
     }
 
     /// <summary>Gives every still-empty public field of an engine type (a GameObject or an engine
     /// component) a blank object named after it, under the script's object.</summary>
-    static void FillBlanks(MonoBehaviour only = null)
+    static void FillBlanks()
     {
         foreach (GameObject go in Engine.Objects.ToArray())
             foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
             {
-                if (only != null && script != only) continue;
                 foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 {
                     Type type = field.FieldType;

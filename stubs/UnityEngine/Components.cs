@@ -77,13 +77,8 @@ namespace UnityEngine
             if (s.wrapMode == WrapMode.Loop) { s.time %= s.length; return; }
             s.playing = false;
             s.time = 0;
-            if (queue.Count > 0)
-            {
-                string next = queue.Dequeue();
-                var rest = queue.ToArray();
-                Play(next);
-                foreach (string q in rest) queue.Enqueue(q);
-            }
+            // Nothing else plays now, so the next queued state simply starts.
+            if (queue.Count > 0) this[queue.Dequeue()].playing = true;
         }
     }
 
