@@ -360,31 +360,34 @@ public class Ball : MonoBehaviour
 
             gameObject.transform.Rotate(Vector3.forward * rotationAmount);
 
-            // A ball that passes 5 units beyond the left edge counts as a miss. With
-            // HORIZONTAL_SIZE 20, that is x < -15.
+            // A ball that passes 5 units beyond the left edge counts as a miss, unless it hit the
+            // stump, which is already an out. With HORIZONTAL_SIZE 20, that is x < -15.
             if (transform.localPosition.x < -(GameManager.instance.HORIZONTAL_SIZE / 2f + 5))
             {
-                GameManager.instance.animatedTextStrike.SetActive(true);
-                BallManager.instance.strikeBallCount += 1;
-
-                ScoreManager.instance.Endless_strikesNumberText.text = BallManager.instance.strikeBallCount.ToString();
-                ScoreManager.instance.Missions_strikesNumberText.text = BallManager.instance.strikeBallCount.ToString();
-                ScoreManager.instance.Challenge_strikesNumText.text = BallManager.instance.strikeBallCount.ToString();
-
-                trail.SetActive(false);
-
-                // The third strike is an out and resets the count. The labels are refreshed after
-                // 2 seconds, so the 3 stays visible until then.
-                if (BallManager.instance.strikeBallCount >= 3)
+                if (!cleanBold)
                 {
-                    GameManager.instance.ShowIngameNotification("YOU ARE OUT", 2f);
+                    GameManager.instance.animatedTextStrike.SetActive(true);
+                    BallManager.instance.strikeBallCount += 1;
 
-                    BallManager.instance.currentBallLeft.UserOut();
+                    ScoreManager.instance.Endless_strikesNumberText.text = BallManager.instance.strikeBallCount.ToString();
+                    ScoreManager.instance.Missions_strikesNumberText.text = BallManager.instance.strikeBallCount.ToString();
+                    ScoreManager.instance.Challenge_strikesNumText.text = BallManager.instance.strikeBallCount.ToString();
 
-                    BallManager.instance.strikeBallCount = 0;
+                    trail.SetActive(false);
 
-                    StartCoroutine(UpdateStrikesBallsOnScoreboard());
+                    // The third strike is an out and resets the count. The labels are refreshed after
+                    // 2 seconds, so the 3 stays visible until then.
+                    if (BallManager.instance.strikeBallCount >= 3)
+                    {
+                        GameManager.instance.ShowIngameNotification("YOU ARE OUT", 2f);
 
+                        BallManager.instance.currentBallLeft.UserOut();
+
+                        BallManager.instance.strikeBallCount = 0;
+
+                        StartCoroutine(UpdateStrikesBallsOnScoreboard());
+
+                    }
                 }
                 MissionManager.instance.isThisFirstBall = false;
                 // The next ball starts at once, with no wait for scoring.

@@ -66,9 +66,8 @@ public class BatsManManager : MonoBehaviour
 
     public Color GetOpponentBatsManColor()
     {
-        // Integer Random.Range excludes its upper bound, so this rolls 0 to 4. A 0 falls through
-        // to the blue returned after the switch.
-        switch (Random.Range(0, 5))
+        // Integer Random.Range excludes its upper bound, so this rolls 1 to 5.
+        switch (Random.Range(1, 6))
         {
             case 1:
                 return new Color(120.0f / 255.0f, 0.0f, 0.0f, 1.0f);

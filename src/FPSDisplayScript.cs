@@ -9,7 +9,7 @@ public class FPSDisplayScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        timeA = Time.timeSinceLevelLoad;
+        timeA = Time.time;
         DontDestroyOnLoad(this);
     }
 
@@ -17,7 +17,7 @@ public class FPSDisplayScript : MonoBehaviour
     void Update()
     {
         // Counts frames within each window of about one second.
-        if (Time.timeSinceLevelLoad - timeA <= 1)
+        if (Time.time - timeA <= 1)
         {
             fps++;
         }
@@ -25,7 +25,7 @@ public class FPSDisplayScript : MonoBehaviour
         {
             // The frame that closes the window skips the increment, so it is added here.
             lastFPS = fps + 1;
-            timeA = Time.timeSinceLevelLoad;
+            timeA = Time.time;
             fps = 0;
         }
     }

@@ -84,6 +84,11 @@ public class FortunePanel : MonoBehaviour
         PlayerPrefs.SetInt("FortuneScreenShownCounter", PlayerPrefs.GetInt("FortuneScreenShownCounter", 0) + 1);
         GoogleAnalyticsV4.instance.LogEvent("FortuneScreenShownCounter", PlayerPrefs.GetInt("FortuneScreenShownCounter", 0).ToString(), string.Empty, 0);
         while (true) {
+            // Once every fortune has been shown on this device, they all start over.
+            if (fortuneMessageIds.Count == 0) {
+                ReadFortuneXML();
+                foreach (string id in fortuneMessageIds) PlayerPrefs.SetInt("IsThisFortuneShown" + id, 0);
+            }
             // The int Range gives 1 to 9999, which the modulo turns into a valid index. For
             // example, 9999 % 40 = 39.
             int _rand = UnityEngine.Random.Range(1, 10000) % fortuneMessageIds.Count;
@@ -109,6 +114,11 @@ public class FortunePanel : MonoBehaviour
         while (true)
         {
             // Same selection as for fortunes, with separate shown flags and no analytics count.
+            if (cricketMessageIds.Count == 0)
+            {
+                ReadCricketFactsXML();
+                foreach (string id in cricketMessageIds) PlayerPrefs.SetInt("IsThisFactShown" + id, 0);
+            }
             int _rand = UnityEngine.Random.Range(1, 10000) % cricketMessageIds.Count;
             string idString = cricketMessageIds[_rand];
             if (PlayerPrefs.GetInt("IsThisFactShown" + idString, 0) == 1)

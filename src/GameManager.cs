@@ -122,10 +122,13 @@ public class GameManager : MonoBehaviour
     {
     }
 
+    Coroutine countDownRoutine;
+
     public void StartShowingCountDown()
     {
-        StopCoroutine(ShowCountDown());
-        StartCoroutine(ShowCountDown());
+        if (countDownRoutine != null)
+            StopCoroutine(countDownRoutine);
+        countDownRoutine = StartCoroutine(ShowCountDown());
     }
 
     /// <summary>

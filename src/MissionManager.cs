@@ -83,6 +83,9 @@ public class MissionManager : MonoBehaviour {
 		case "PLAY_X_GAMES":
 			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * numOfGamesPlayed;
 
+		case "GET_X_PERFECT_HITS_TOTAL":
+			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("numOfPerfectHitsTotal", 0);
+
 		case "PLAY_X_SECONDS_IN_A_GAME":
 			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * instance.totalTimeUsed;
 
@@ -377,8 +380,10 @@ public class MissionManager : MonoBehaviour {
 			activeMission.UpdateMissionGoal ();
 			PlayerPrefs.SetString("ActiveMissionId", activeMission.GetId());
 			PlayerPrefs.SetInt("ActiveMissionGoal", activeMission.GetCurrentMissionGoal());
-			GoogleAnalyticsV4.instance.LogEvent ("MissionCompleted", GetCurrentMissionNumber ().ToString (), string.Empty, 0);
-			GeneralManager.instance.PostCompletedMissionsCount();
+			if (PlayerPrefs.GetInt ("isActiveMissionCompleted", 0) == 1) {
+				GoogleAnalyticsV4.instance.LogEvent ("MissionCompleted", GetCurrentMissionNumber ().ToString (), string.Empty, 0);
+				GeneralManager.instance.PostCompletedMissionsCount();
+			}
 			InitOnMissionStart ();
 			ScoreManager.instance.Reset ();
 		} else {

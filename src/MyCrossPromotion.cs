@@ -73,7 +73,7 @@ public class MyCrossPromotion : MonoBehaviour
                     // added stay in the list.
                     adItem.percent = int.Parse(node.SelectSingleNode("Percent").InnerText);
                     // The item is listed before its pictures arrive. A pick made now finds
-                    // areTexturesDownloaded false.
+                    // areTexturesDownloaded false, and so does every pick if a picture fails.
                     adItemsList.Add(adItem);
                     // Only the picture for the current orientation is downloaded. The other field
                     // is left unset.
@@ -81,6 +81,7 @@ public class MyCrossPromotion : MonoBehaviour
                     {
                         WWW landscapeImageWWW = new WWW(adItem.landscapeImageLink);
                         yield return landscapeImageWWW;
+                        if (landscapeImageWWW.error != null) continue;
                         adItem.bigImageWidth = landscapeImageWWW.texture.width;
                         adItem.bigImageHeight = landscapeImageWWW.texture.height;
                         adItem.landscapeImage = landscapeImageWWW.texture;
@@ -89,6 +90,7 @@ public class MyCrossPromotion : MonoBehaviour
                     {
                         WWW portraitImageWWW = new WWW(adItem.portraitImageLink);
                         yield return portraitImageWWW;
+                        if (portraitImageWWW.error != null) continue;
                         adItem.bigImageWidth = portraitImageWWW.texture.width;
                         adItem.bigImageHeight = portraitImageWWW.texture.height;
                         adItem.portraitImage = portraitImageWWW.texture;
@@ -98,6 +100,7 @@ public class MyCrossPromotion : MonoBehaviour
                     // request to finish.
                     WWW squareImageWWW = new WWW(adItem.squareImageLink);
                     yield return squareImageWWW;
+                    if (squareImageWWW.error != null) continue;
                     adItem.iconImageWidth = squareImageWWW.texture.width;
                     adItem.iconImageHeight = squareImageWWW.texture.height;
                     adItem.squareImage = squareImageWWW.texture;

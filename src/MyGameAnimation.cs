@@ -6,17 +6,19 @@ public class MyGameAnimation : MonoBehaviour {
 	public bool punchPosition;
 	public bool punchScale;
 	public float delay;
+	Coroutine animateRoutine;
 	
 	void Start () {
 
 	}
 	void OnEnable()
 	{
-		StartCoroutine(Animate());
+		animateRoutine = StartCoroutine(Animate());
 	}
 	void OnDisable()
 	{
-		StopCoroutine(Animate());
+		if (animateRoutine != null)
+			StopCoroutine(animateRoutine);
 	}
 	IEnumerator Animate()
 	{

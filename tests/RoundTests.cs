@@ -85,7 +85,7 @@ public class RoundTests
             Play.Until(() => ball.transform.position.x < GameObject.Find("Stump").transform.position.x - 1);
             Assert.Equal(stumpLine, ball.cleanBold);
             Play.Until(() => ball.ballState != BallManager.BallState.MOVING);
-            if (!stumpLine) Assert.Equal((strikes + 1) % 3, BallManager.instance.strikeBallCount);
+            Assert.Equal(stumpLine ? strikes : (strikes + 1) % 3, BallManager.instance.strikeBallCount);
             if (stumpLine || strikes == 2)
             {
                 Play.Until(() => Play.Active("RevivePanel"), 3);

@@ -56,6 +56,19 @@ public class ServiceTests
             Host.Press("AdViewPanel", "MyAdCancelled");
             Assert.False(ad.enabled);
             Assert.Equal(1f, SoundManager.instance.musicMainMenuAudiosSource.volume);
+
+            string www = Path.Combine(Path.GetTempPath(), "www-" + Guid.NewGuid().ToString("N"));
+            foreach (string file in Directory.GetFiles(Www(), "*", SearchOption.AllDirectories))
+                if (!file.EndsWith("landscape.png"))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(Www(), www)));
+                    File.Copy(file, file.Replace(Www(), www));
+                }
+            Environment.SetEnvironmentVariable("WWW_ROOT", www);
+            Play.Start();
+            Play.Until(() => MyCrossPromotion.instance.adItemsList.Count == 2, 2);
+            Engine.Frame(Host.FrameTime);
+            Assert.DoesNotContain(MyCrossPromotion.instance.adItemsList, i => i.areTexturesDownloaded || i.landscapeImage != null);
         }
         finally { Environment.SetEnvironmentVariable("WWW_ROOT", null); }
     }

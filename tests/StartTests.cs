@@ -51,6 +51,16 @@ public class StartTests
         PlayerPrefs.SetString("LaunchDate", DateTime.Now.Date.AddDays(-1).ToString());
         Play.Start(save);
         Assert.NotEqual(fortune, Play.Text("FortuneText"));
+
+        for (int id = 1; id <= 6; id++)
+        {
+            PlayerPrefs.SetInt("IsThisFortuneShown" + id, 1);
+            PlayerPrefs.SetInt("IsThisFactShown" + id, 1);
+        }
+        PlayerPrefs.SetString("LaunchDate", DateTime.Now.Date.AddDays(-1).ToString());
+        Play.Start(save);
+        Assert.NotEqual("", Play.Text("FortuneText"));
+        Assert.NotEqual("", Play.Text("CricketFactText"));
     }
 
     [Fact]
