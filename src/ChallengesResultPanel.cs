@@ -69,7 +69,7 @@ public class ChallengesResultPanel : MonoBehaviour {
         if (ChallengeManager.instance.isChallengeDone == true)
         {
             PlayerPrefs.SetInt("ChallengeCompleteCounter", PlayerPrefs.GetInt("ChallengeCompleteCounter", 0) + 1);
-            completionStatusText.color = new Color(0.0f, 202.0f, 246.0f);
+            completionStatusText.color = new Color(0.0f, 202.0f / 255.0f, 246.0f / 255.0f);
             completionStatusText.text = "CHALLENGE COMPLETED";
             bravoText.gameObject.SetActive(true);
             youDidItText.gameObject.SetActive(true);
@@ -95,7 +95,7 @@ public class ChallengesResultPanel : MonoBehaviour {
         Parent3DObject.SetActive(false);
 		// Example: 20 runs off 10 balls gives a strike rate of 200 and a score of 200 × 20 = 4000,
 		// added to the stored total.
-		float strikeRate = (100.0f/ScoreManager.instance.numOfBallPlayedinSession) * (ScoreManager.instance.levelRuns);
+		float strikeRate = ScoreManager.instance.numOfBallPlayedinSession == 0 ? 0 : (100.0f/ScoreManager.instance.numOfBallPlayedinSession) * (ScoreManager.instance.levelRuns);
 		int score = (int) (strikeRate * ScoreManager.instance.levelRuns);
 		PlayerPrefs.SetInt ("TotalScore", PlayerPrefs.GetInt("TotalScore",0) + score);
 		totalScoreText.text = PlayerPrefs.GetInt ("TotalScore",0)+"";
@@ -145,13 +145,14 @@ public class ChallengesResultPanel : MonoBehaviour {
         yield return new WaitForEndOfFrame();
 
         // create a texture to pass to encoding
-        Texture2D texture = new Texture2D(Screen.width, Screen.height + 400, TextureFormat.RGB24, true);
+        Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
 
         // put buffer into texture
-        texture.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height + 400), 0, 0);
+        texture.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0);
         texture.Apply();
 
         byte[] dataToSave = texture.EncodeToPNG();
+        Destroy(texture);
 
         // save the image
         string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
@@ -171,7 +172,7 @@ public class ChallengesResultPanel : MonoBehaviour {
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "wwww.google.com");
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "MYGame");
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

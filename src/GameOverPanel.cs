@@ -41,8 +41,8 @@ public class GameOverPanel : MonoBehaviour
         GoogleAnalyticsV4.instance.LogScreen("GameOver");
         Parent3DObject.SetActive(false);
         // Strike rate is runs per 100 balls. For 15 runs off 10 balls it is (100 / 10) * 15 = 150.
-        // The ball count is expected to be above zero.
-        float strikeRate = (100f / ScoreManager.instance.numOfBallPlayedinSession) * ScoreManager.instance.levelRuns;
+        // With no ball played it is 0.
+        float strikeRate = ScoreManager.instance.numOfBallPlayedinSession == 0 ? 0 : (100f / ScoreManager.instance.numOfBallPlayedinSession) * ScoreManager.instance.levelRuns;
         strikeRateText.text = "" + ((int)strikeRate);
         // Score multiplies strike rate by runs again. In the example that is 150 * 15 = 2250,
         // truncated to int.
@@ -140,11 +140,12 @@ public class GameOverPanel : MonoBehaviour
         // ReadPixels needs the frame to be fully rendered, hence the wait for end of frame.
         yield return new WaitForEndOfFrame();
 
-        Texture2D screenTexture = new Texture2D(Screen.width, Screen.height + 400, TextureFormat.RGB24, true);
-        screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height + 400), 0, 0);
+        Texture2D screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
+        screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         screenTexture.Apply();
 
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
         string destination = Path.Combine(Application.persistentDataPath,
                                            System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
         File.WriteAllBytes(destination, dataToSave);
@@ -160,7 +161,7 @@ public class GameOverPanel : MonoBehaviour
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "wwww.google.com");
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "MYGame");
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             currentActivity.Call("startActivity", intentObject);

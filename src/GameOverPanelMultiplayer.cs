@@ -166,8 +166,8 @@ public class GameOverPanelMultiplayer : MonoBehaviour
         
         Parent3DObject.SetActive(false);
         // Same strike-rate and score formula as endless mode, added to TotalScore but not
-        // displayed here. It also needs a nonzero ball count.
-        float strikeRate = (100f / ScoreManager.instance.numOfBallPlayedinSession) * ScoreManager.instance.levelRuns;
+        // displayed here. With no ball played it is 0.
+        float strikeRate = ScoreManager.instance.numOfBallPlayedinSession == 0 ? 0 : (100f / ScoreManager.instance.numOfBallPlayedinSession) * ScoreManager.instance.levelRuns;
         int score = (int)(strikeRate * ScoreManager.instance.levelRuns);
         PlayerPrefs.SetInt("TotalScore", PlayerPrefs.GetInt("TotalScore", 0) + score);
         // Counted once per showing. Like the cash payout, it repeats if the panel is re-enabled.
@@ -226,11 +226,12 @@ public class GameOverPanelMultiplayer : MonoBehaviour
         // Waits for rendering to finish so ReadPixels captures a complete frame.
         yield return new WaitForEndOfFrame();
 
-        Texture2D screenTexture = new Texture2D(Screen.width, Screen.height + 400, TextureFormat.RGB24, true);
-        screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height + 400), 0, 0);
+        Texture2D screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
+        screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         screenTexture.Apply();
 
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
         string destination = Path.Combine(Application.persistentDataPath,
                                            System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
         File.WriteAllBytes(destination, dataToSave);
@@ -245,7 +246,7 @@ public class GameOverPanelMultiplayer : MonoBehaviour
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "wwww.google.com");
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "MYGame");
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             currentActivity.Call("startActivity", intentObject);

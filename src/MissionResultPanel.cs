@@ -77,7 +77,7 @@ public class MissionResultPanel : MonoBehaviour {
 		youDidItText.gameObject.SetActive(false);
 		playeMoreText.gameObject.SetActive(false);
 		if (MissionManager.instance.isActiveMissionCompleted) {
-			completionStatusText.color = new Color (0, 202, 246);
+			completionStatusText.color = new Color (0, 202.0f / 255.0f, 246.0f / 255.0f);
 			completionStatusText.text = "MISSON COMPLETED";
 			bravoText.gameObject.SetActive(true);
 			youDidItText.gameObject.SetActive(true);
@@ -99,8 +99,8 @@ public class MissionResultPanel : MonoBehaviour {
 
 		Parent3DObject.SetActive (false);
 		// Average is runs per 100 balls; score is that times runs. Example: 40 runs in 20 balls
-		// gives 200 * 40 = 8000. Zero balls gives infinity before the int cast.
-		float avg = 100.0f / ScoreManager.instance.numOfBallPlayedinSession * ScoreManager.instance.levelRuns;
+		// gives 200 * 40 = 8000. Zero balls gives 0.
+		float avg = ScoreManager.instance.numOfBallPlayedinSession == 0 ? 0 : 100.0f / ScoreManager.instance.numOfBallPlayedinSession * ScoreManager.instance.levelRuns;
 		int score = (int)(avg * ScoreManager.instance.levelRuns);
 		PlayerPrefs.SetInt ("TotalScore", PlayerPrefs.GetInt ("TotalScore", 0) + score);
 		totalScoreText.text = PlayerPrefs.GetInt ("TotalScore", 0).ToString();
@@ -131,11 +131,12 @@ public class MissionResultPanel : MonoBehaviour {
 		isProcessing = true;
 
 		yield return new WaitForEndOfFrame();
-		Texture2D screenTexture = new Texture2D(Screen.width, Screen.height + 400, TextureFormat.RGB24, true);
-		screenTexture.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height + 400), 0, 0);
+		Texture2D screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
+		screenTexture.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0);
 		screenTexture.Apply();
 
 		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
 		File.WriteAllBytes(destination, dataToSave);
 
@@ -151,7 +152,7 @@ public class MissionResultPanel : MonoBehaviour {
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "wwww.google.com");
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "MYGame");
-			intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+			intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
 			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

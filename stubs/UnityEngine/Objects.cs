@@ -19,6 +19,9 @@ namespace UnityEngine
             t.gameObject.keep = true;
         }
 
+        /// <summary>The scripts destroy only textures, which hold no pixels here: nothing to free.</summary>
+        public static void Destroy(Object obj) { }
+
         public override string ToString() => name;
     }
 
