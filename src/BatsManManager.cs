@@ -126,7 +126,7 @@ public class BatsManManager : MonoBehaviour
         {
             // Byte 0 is the same marker for every shot. Byte 1 is the shot index in ShotType
             // order, with SHOT_1 as 0.
-            data[0] = (byte)83;
+            data[0] = (byte)'S';
             data[1] = (byte)0;
         }
     }
@@ -139,7 +139,7 @@ public class BatsManManager : MonoBehaviour
         animation.PlayQueued("Reverse");
         if (GeneralManager.instance.currentGameMode == GeneralManager.GameMode.GAMEMODE_MULTIPLAYER)
         {
-            data[0] = (byte)83;
+            data[0] = (byte)'S';
             data[1] = (byte)1;
         }
     }
@@ -151,7 +151,7 @@ public class BatsManManager : MonoBehaviour
         animation.PlayQueued("Reverse");
         if (GeneralManager.instance.currentGameMode == GeneralManager.GameMode.GAMEMODE_MULTIPLAYER)
         {
-            data[0] = (byte)83;
+            data[0] = (byte)'S';
             data[1] = (byte)2;
         }
     }

@@ -32,7 +32,7 @@ public class ChallengesResultPanel : MonoBehaviour {
     /// </summary>
     IEnumerator ShowAdAndThenLoading()
     {
-        if (GeneralManager.instance.IsInterstitialAdLoaded() && GeneralManager.instance.lastAdTime >= FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal("SecondsIntervalIn2Ads"))
+        if (GeneralManager.instance.IsInterstitialAdLoaded() && GeneralManager.instance.lastAdTime >= FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal(FirebaseRemoteConfigManager.SECONDS_INTERVAL_IN_2_ADS))
         {
             GeneralManager.instance.ShowInterstitial();
             yield return new WaitForSeconds(0.5f);
@@ -75,12 +75,8 @@ public class ChallengesResultPanel : MonoBehaviour {
             youDidItText.gameObject.SetActive(true);
             playeMoreText.gameObject.SetActive(true);
             GoogleAnalyticsV4.instance.LogEvent("ChallengeResult", "ChallengeCompleted", "", 0);
-            int cash = 1000;
-
-            // The displayed amount comes from cash, while the balance adds a literal 1000, so
-            // change both together.
-            CashEarnedText.text = "Cash Rewarded:" + cash;
-            GeneralManager.instance.SetTotalCash(GeneralManager.instance.GetTotalCash() + 1000);
+            CashEarnedText.text = "Cash Rewarded:" + GameManager.REWARD_CASH_ON_CHALLENGE_COMPLETION;
+            GeneralManager.instance.SetTotalCash(GeneralManager.instance.GetTotalCash() + GameManager.REWARD_CASH_ON_CHALLENGE_COMPLETION);
         }
         else
         {

@@ -97,7 +97,7 @@ public class GameOverPanel : MonoBehaviour
     /// </summary>
     IEnumerator ShowAdAndThenLoading()
     {
-        if ((GeneralManager.instance.lastAdTime >= FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal("SecondsIntervalIn2Ads")) && (GeneralManager.instance.IsInterstitialAdLoaded()))
+        if ((GeneralManager.instance.lastAdTime >= FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal(FirebaseRemoteConfigManager.SECONDS_INTERVAL_IN_2_ADS)) && (GeneralManager.instance.IsInterstitialAdLoaded()))
         {
             GeneralManager.instance.ShowInterstitial();
             // A short wait lets the ad appear before the panels are swapped underneath it.

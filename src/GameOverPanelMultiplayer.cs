@@ -184,7 +184,7 @@ public class GameOverPanelMultiplayer : MonoBehaviour
     {
         // Interstitial gating matches endless mode: the Remote Config interval has elapsed and an
         // ad is loaded.
-        if ((GeneralManager.instance.lastAdTime >= FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal("SecondsIntervalIn2Ads")) && (GeneralManager.instance.IsInterstitialAdLoaded()))
+        if ((GeneralManager.instance.lastAdTime >= FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal(FirebaseRemoteConfigManager.SECONDS_INTERVAL_IN_2_ADS)) && (GeneralManager.instance.IsInterstitialAdLoaded()))
         {
             GeneralManager.instance.ShowInterstitial();
             yield return new WaitForSeconds(0.5f);

@@ -43,7 +43,7 @@ public class MissionResultPanel : MonoBehaviour {
 	/// and one is loaded; the half-second wait lets it appear before panels swap.
 	/// </summary>
 	IEnumerator ShowAdAndThenLoading() {
-		if (GeneralManager.instance.lastAdTime >= FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal ("SecondsIntervalIn2Ads")) {
+		if (GeneralManager.instance.lastAdTime >= FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal(FirebaseRemoteConfigManager.SECONDS_INTERVAL_IN_2_ADS)) {
 			if (GeneralManager.instance.IsInterstitialAdLoaded ()) {
 				GeneralManager.instance.ShowInterstitial ();
 				yield return new WaitForSeconds (0.5f);
@@ -83,10 +83,8 @@ public class MissionResultPanel : MonoBehaviour {
 			youDidItText.gameObject.SetActive(true);
 			playeMoreText.gameObject.SetActive(true);
 			GoogleAnalyticsV4.instance.LogEvent ("MissionResult", "MissionCompleted", string.Empty, 0);
-			// The shown amount and the granted amount are separate literals; keep them equal.
-			int cash = 500;
-			CashEarnedText.text = "Cash Rewarded:" + cash.ToString();
-			GeneralManager.instance.SetTotalCash (GeneralManager.instance.GetTotalCash () + 500);
+			CashEarnedText.text = "Cash Rewarded:" + GameManager.REWARD_CASH_ON_MISSION_COMPLETION.ToString();
+			GeneralManager.instance.SetTotalCash (GeneralManager.instance.GetTotalCash () + GameManager.REWARD_CASH_ON_MISSION_COMPLETION);
 		} else {
 			GoogleAnalyticsV4.instance.LogEvent ("MissionResult", "MissionFailed", string.Empty, 0);
 			completionStatusText.color = Color.red;

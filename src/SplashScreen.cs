@@ -33,9 +33,9 @@ public class SplashScreen : MonoBehaviour
             i++;
             if (FirebaseRemoteConfigManager.instance.isRemoteConfigReadyToAccess)
             {
-                if (FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal("EnableAdOnLaunch") == 1)
+                if (FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal(FirebaseRemoteConfigManager.ENABLE_AD_ON_LAUNCH) == 1)
                 {
-                    if (FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal("LaunchAdEnableFromLaunchNumber") <=
+                    if (FirebaseRemoteConfigManager.instance.GetRemoteConfigIntVal(FirebaseRemoteConfigManager.LAUNCH_AD_ENABLE_FROM_LAUNCH_NUMBER) <=
                                 GeneralManager.instance.GetLaunchNumber())
                     {
                         if (AdMob.instance.IsLoaded())
