@@ -106,7 +106,7 @@ public class Ball : MonoBehaviour
                 // 'R' tells the opponent that a new batter is in.
                 byte[] buffer = new byte[2];
                 buffer[0] = (byte)'R';
-                buffer[1] = (byte)0;
+                buffer[1] = 0;
                 MultiplayerManager.instance.SendData(buffer);
             }
         }

@@ -127,7 +127,7 @@ public class BatsManManager : MonoBehaviour
             // Byte 0 is the same marker for every shot. Byte 1 is the shot index in ShotType
             // order, with SHOT_1 as 0.
             data[0] = (byte)'S';
-            data[1] = (byte)0;
+            data[1] = 0;
         }
     }
 
@@ -140,7 +140,7 @@ public class BatsManManager : MonoBehaviour
         if (GeneralManager.instance.currentGameMode == GeneralManager.GameMode.GAMEMODE_MULTIPLAYER)
         {
             data[0] = (byte)'S';
-            data[1] = (byte)1;
+            data[1] = 1;
         }
     }
 
@@ -152,7 +152,7 @@ public class BatsManManager : MonoBehaviour
         if (GeneralManager.instance.currentGameMode == GeneralManager.GameMode.GAMEMODE_MULTIPLAYER)
         {
             data[0] = (byte)'S';
-            data[1] = (byte)2;
+            data[1] = 2;
         }
     }
 

@@ -36,7 +36,6 @@ public class FortunePanel : MonoBehaviour
         TextAsset textAsset = (TextAsset)Resources.Load("FortuneMessages", typeof(TextAsset));
         XmlDocument _xmlDocument = new XmlDocument();
         _xmlDocument.LoadXml(textAsset.text);
-        XmlNode _node = _xmlDocument.FirstChild;
 
 
         XmlNodeList _gridNodes = _xmlDocument.GetElementsByTagName("MessageObject");
@@ -62,7 +61,6 @@ public class FortunePanel : MonoBehaviour
         TextAsset textAsset = (TextAsset)Resources.Load("CricketFacts", typeof(TextAsset));
         XmlDocument _xmlDocument = new XmlDocument();
         _xmlDocument.LoadXml(textAsset.text);
-        XmlNode _node = _xmlDocument.FirstChild;
 
 
         XmlNodeList _gridNodes = _xmlDocument.GetElementsByTagName("Fact");

@@ -177,12 +177,10 @@ public class GameManager : MonoBehaviour
         Debug.Log("Camera.main.pixelHeight:" + cam.pixelHeight + ":" + cam.pixelWidth + ":" + HORIZONTAL_SIZE);
         // The batsman sits one eighth of the width in from the left edge. With a width of 35.56
         // this gives -17.78 + 4.44 = -13.33.
-        float minitue = HORIZONTAL_SIZE / 8.0f;
-        BATSMAN_X_POS = -HORIZONTAL_SIZE / 2.0f + minitue;
+        BATSMAN_X_POS = -HORIZONTAL_SIZE / 2.0f + HORIZONTAL_SIZE / 8.0f;
         Debug.Log("BATSMAN_X_POS:" + BATSMAN_X_POS+":"+ (-BATSMAN_X_POS/2.0f));
-        // The two negations cancel, which leaves BATSMAN_X_POS / 2. For example, -13.33 gives
-        // -6.67.
-        RING_ORIGINAL_X_POS = -(-BATSMAN_X_POS / 2.0f);
+        // Half the batsman's x. For example, -13.33 gives -6.67.
+        RING_ORIGINAL_X_POS = BATSMAN_X_POS / 2.0f;
 
         isGamePaused = true;
     }

@@ -55,7 +55,7 @@ public class GameOverPanel : MonoBehaviour
         levelRunsText.text = "" + ScoreManager.instance.levelRuns;
         totalRunsText.text = "" + PlayerPrefs.GetInt("TotalRuns", 0);
         // Cash is 1.1 per run, truncated. For example, 15 runs gives 16.5, which becomes 16.
-        int cashEarned = (int)(((float)ScoreManager.instance.levelRuns) * 1.1f);
+        int cashEarned = (int)(ScoreManager.instance.levelRuns * 1.1f);
         CashEarnedText.text = "Cash Earned:"+ cashEarned;
         GeneralManager.instance.SetTotalCash(GeneralManager.instance.GetTotalCash() + cashEarned);
         GameManager.instance.UpdateGamePlayCounter();

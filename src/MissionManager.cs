@@ -69,28 +69,28 @@ public class MissionManager : MonoBehaviour {
 		case "GET_X_HOMERUNS_IN_A_GAME":
 			// Goal-based cases divide by the goal as a float; a goal of 0 yields infinity rather
 			// than an exception.
-			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("numOfHomeRunsInAGame", 0);
+			return (100.0f/activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("numOfHomeRunsInAGame", 0);
 
 		case "GET_X_FOURS_IN_A_GAME":
-			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("numOfFOURInAGame", 0);
+			return (100.0f/activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("numOfFOURInAGame", 0);
 
 		case "GET_X_HOMERUNS_IN_A_ROW":
-			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("numOfHomeRunsInARow", 0);
+			return (100.0f/activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("numOfHomeRunsInARow", 0);
 
 		case "SCORE_X_RUNS_IN_A_GAME":
-			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * ScoreManager.instance.levelRuns;
+			return (100.0f/activeMission.GetCurrentMissionGoal()) * ScoreManager.instance.levelRuns;
 		
 		case "PLAY_X_GAMES":
-			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * numOfGamesPlayed;
+			return (100.0f/activeMission.GetCurrentMissionGoal()) * numOfGamesPlayed;
 
 		case "GET_X_PERFECT_HITS_TOTAL":
-			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("numOfPerfectHitsTotal", 0);
+			return (100.0f/activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("numOfPerfectHitsTotal", 0);
 
 		case "PLAY_X_SECONDS_IN_A_GAME":
-			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * instance.totalTimeUsed;
+			return (100.0f/activeMission.GetCurrentMissionGoal()) * instance.totalTimeUsed;
 
 		case "SCORE_X_RUNS_TOTAL":
-			return (100.0f/(float)activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("TotalRunsForMissions", 0);
+			return (100.0f/activeMission.GetCurrentMissionGoal()) * PlayerPrefs.GetInt("TotalRunsForMissions", 0);
 
 		}
 		Debug.Log ("It should not come here");
@@ -147,7 +147,6 @@ public class MissionManager : MonoBehaviour {
 
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.LoadXml(textAsset.text);
-		XmlNode mainnode = xmlDoc.FirstChild;
 		XmlNodeList equipmentlist = xmlDoc.GetElementsByTagName("Mission");
 		for (int i = 0; i < equipmentlist.Count; i++) {
 			if (missions [i] == null) {
@@ -339,7 +338,7 @@ public class MissionManager : MonoBehaviour {
 			}
 		}
 
-		float precentage = (100.0f / (float)sum);
+		float precentage = (100.0f / sum);
 		// The int overload of Range excludes its max, so the roll is 1 to 99.
 		float random = UnityEngine.Random.Range(1,100);
 		float sumRandom = 0;

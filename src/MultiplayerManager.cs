@@ -124,8 +124,8 @@ public class MultiplayerManager : MonoBehaviour
         Debug.Log("screenwithheight:" + GameManager.instance.HORIZONTAL_SIZE);
         // The small view spans the same fraction of the 3D field as its pixel size spans of the
         // screen. Example: 200 px of a 1000 px screen with HORIZONTAL_SIZE 10 gives 2.
-        opponentScreen_HORIZONTAL_SIZE_3D = (opponentGameScreenWidth / (float)Screen.width) * GameManager.instance.HORIZONTAL_SIZE;
-        opponentScreen_VERTICAL_SIZE_3D = (opponentGameScreenHeight / (float)Screen.height) * GameManager.instance.VERTICAL_SIZE;
+        opponentScreen_HORIZONTAL_SIZE_3D = (opponentGameScreenWidth / Screen.width) * GameManager.instance.HORIZONTAL_SIZE;
+        opponentScreen_VERTICAL_SIZE_3D = (opponentGameScreenHeight / Screen.height) * GameManager.instance.VERTICAL_SIZE;
         Debug.Log("opponentScreen_HORIZONTAL_SIZE_3D:" + opponentScreen_HORIZONTAL_SIZE_3D);
         Debug.Log("opponentScreen_VERTICAL_SIZE_3D:" + opponentScreen_VERTICAL_SIZE_3D);
         opponentGameScreenPos = opponentGameScreen.GetComponent<Image>().rectTransform.position;

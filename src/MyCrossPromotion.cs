@@ -42,8 +42,7 @@ public class MyCrossPromotion : MonoBehaviour
     }
     IEnumerator LoadXML()
     {
-        string url = XML_PATH;
-        WWW www = new WWW(url);
+        WWW www = new WWW(XML_PATH);
         yield return www;
         if (www.error == null)
         {
