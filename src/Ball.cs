@@ -43,7 +43,7 @@ public class Ball : MonoBehaviour
     float facIncre = 0.1f;
 
     float i;
-    float j;
+    float hitProgress;
 
     BoxCollider box;
 
@@ -157,7 +157,7 @@ public class Ball : MonoBehaviour
         ScoreManager.instance.UpdateOversOnScoreboard();
 
         i = 0;
-        j = 0;
+        hitProgress = 0;
 
         cleanBold = false;
 
@@ -402,10 +402,10 @@ public class Ball : MonoBehaviour
         {
             gameObject.transform.Rotate(Vector3.forward * rotationAmount);
 
-            // j grows by 0.2 per second, so the ball reaches its target after 5 seconds. Lerp
-            // clamps j above 1.
-            j += (Time.deltaTime * (1f / 5f));
-            transform.localPosition = Vector3.Lerp(BallManager.instance.ballHitPos, BallManager.instance.ballResultTarget, j);
+            // hitProgress grows by 0.2 per second, so the ball reaches its target after 5 seconds.
+            // Lerp clamps hitProgress above 1.
+            hitProgress += (Time.deltaTime * (1f / 5f));
+            transform.localPosition = Vector3.Lerp(BallManager.instance.ballHitPos, BallManager.instance.ballResultTarget, hitProgress);
 
             // Leaving the field through any edge ends the hit. The ball is parked half a unit
             // outside the edge it crossed.
@@ -463,27 +463,27 @@ public class Ball : MonoBehaviour
 
         //add some random to determinte the shot!
         float r = Random.Range(1, 300);
-        Vector3 temp;
+        Vector3 shotDirection;
 
         if (r < 100)
         {
-            temp = BallManager.instance.ballSpot1.gameObject.transform.position - ballOriginalPos;
+            shotDirection = BallManager.instance.ballSpot1.gameObject.transform.position - ballOriginalPos;
             BatsManManager.instance.currentShot = BatsManManager.ShotType.SHOT_1;
         }
         else if (r < 200)
         {
-            temp = BallManager.instance.ballSpot2.gameObject.transform.position - ballOriginalPos;
+            shotDirection = BallManager.instance.ballSpot2.gameObject.transform.position - ballOriginalPos;
             BatsManManager.instance.currentShot = BatsManManager.ShotType.SHOT_2;
         }
         else
         {
-            temp = BallManager.instance.ballSpot3.gameObject.transform.position - ballOriginalPos;
+            shotDirection = BallManager.instance.ballSpot3.gameObject.transform.position - ballOriginalPos;
             BatsManManager.instance.currentShot = BatsManManager.ShotType.SHOT_3;
         }
 
         // The end point is pushed 1.5 × HORIZONTAL_SIZE along the shot direction, so the ball
         // always leaves the field. With a size of 20, that is 30 units.
-        BallManager.instance.finalBallEndPos = ballOriginalPos + (temp.normalized * (GameManager.instance.HORIZONTAL_SIZE * 1.5f));
+        BallManager.instance.finalBallEndPos = ballOriginalPos + (shotDirection.normalized * (GameManager.instance.HORIZONTAL_SIZE * 1.5f));
 
         counter = 0;
 
@@ -505,19 +505,19 @@ public class Ball : MonoBehaviour
 
     IEnumerator GetReadyForNextBall()
     {
-        int randomNumber = 0;
+        int framesWaited = 0;
 
         ballState = BallManager.BallState.IDLE;
 
         // This waits up to 100 frames for the runs of this ball to be recorded. After that, the
         // next ball starts anyway.
-        while (BallManager.instance.isRunsUpdatedForCurrentBall != true && randomNumber < 100)
+        while (BallManager.instance.isRunsUpdatedForCurrentBall != true && framesWaited < 100)
         {
-            randomNumber++;
+            framesWaited++;
             yield return null;
         }
 
-        if (BallManager.instance.isRunsUpdatedForCurrentBall == true || randomNumber > 90)
+        if (BallManager.instance.isRunsUpdatedForCurrentBall == true || framesWaited > 90)
         {
             ballState = BallManager.BallState.PRE_ANIM;
 

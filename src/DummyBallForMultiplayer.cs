@@ -16,7 +16,7 @@ public class DummyBallForMultiplayer : MonoBehaviour
     [HideInInspector]
     public Vector3 ballOriginalPos, preAnimP0, preAnimP1, preAnimP2, hitTargetPos;
     private float moveDownTimer;
-    private float i, j;
+    private float i, hitProgress;
     private Vector3 ballingEndPoint;
     private bool isTuppaDone;
 
@@ -48,15 +48,15 @@ public class DummyBallForMultiplayer : MonoBehaviour
         ballOriginalPos = new Vector3(GameManager.instance.HORIZONTAL_SIZE / 2.0f + 1, gameObject.transform.localPosition.y, gameObject.transform.localPosition.z);
     }
 
-    public void SetValues(float CONST_DELTA_TIME1, float BALL_VELOCITY_REDUCING_CONST1)
+    public void SetValues(float constDeltaTime, float velocityReducingConst)
     {
-        CONST_DELTA_TIME = CONST_DELTA_TIME1;
-        BALL_VELOCITY_REDUCING_CONST = BALL_VELOCITY_REDUCING_CONST1;
+        CONST_DELTA_TIME = constDeltaTime;
+        BALL_VELOCITY_REDUCING_CONST = velocityReducingConst;
     }
 
     public void Init() 
     {
-        i = j = 0.0f;
+        i = hitProgress = 0.0f;
         bounced = false;
         gameObject.transform.localPosition = ballOriginalPos;
         moveDownTimer = 0.0f;

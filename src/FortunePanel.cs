@@ -34,21 +34,21 @@ public class FortunePanel : MonoBehaviour
         // Loaded from a Resources folder. Each MessageObject needs Id and Message children,
         // otherwise SelectSingleNode returns null and InnerText throws.
         TextAsset textAsset = (TextAsset)Resources.Load("FortuneMessages", typeof(TextAsset));
-        XmlDocument _xmlDocument = new XmlDocument();
-        _xmlDocument.LoadXml(textAsset.text);
+        XmlDocument xmlDocument = new XmlDocument();
+        xmlDocument.LoadXml(textAsset.text);
 
 
-        XmlNodeList _gridNodes = _xmlDocument.GetElementsByTagName("MessageObject");
+        XmlNodeList messageNodes = xmlDocument.GetElementsByTagName("MessageObject");
 
-        for (int _i = 0; _i < _gridNodes.Count; _i++)
+        for (int i = 0; i < messageNodes.Count; i++)
         {
 
-            XmlNode _gridNode = _gridNodes[_i];
+            XmlNode messageNode = messageNodes[i];
 
             // Ids and messages are appended together, so the same index refers to the same entry
             // in both lists.
-            fortuneMessageIds.Add(_gridNode.SelectSingleNode("Id").InnerText);
-            fortuneMessages.Add(_gridNode.SelectSingleNode("Message").InnerText);
+            fortuneMessageIds.Add(messageNode.SelectSingleNode("Id").InnerText);
+            fortuneMessages.Add(messageNode.SelectSingleNode("Message").InnerText);
         }
     }
 
@@ -59,19 +59,19 @@ public class FortunePanel : MonoBehaviour
 
 
         TextAsset textAsset = (TextAsset)Resources.Load("CricketFacts", typeof(TextAsset));
-        XmlDocument _xmlDocument = new XmlDocument();
-        _xmlDocument.LoadXml(textAsset.text);
+        XmlDocument xmlDocument = new XmlDocument();
+        xmlDocument.LoadXml(textAsset.text);
 
 
-        XmlNodeList _gridNodes = _xmlDocument.GetElementsByTagName("Fact");
+        XmlNodeList messageNodes = xmlDocument.GetElementsByTagName("Fact");
 
-        for (int _i = 0; _i < _gridNodes.Count; _i++)
+        for (int i = 0; i < messageNodes.Count; i++)
         {
 
-            XmlNode _gridNode = _gridNodes[_i];
+            XmlNode messageNode = messageNodes[i];
 
-            cricketMessageIds.Add(_gridNode.SelectSingleNode("Id").InnerText);
-            cricketMessages.Add(_gridNode.SelectSingleNode("Message").InnerText);
+            cricketMessageIds.Add(messageNode.SelectSingleNode("Id").InnerText);
+            cricketMessages.Add(messageNode.SelectSingleNode("Message").InnerText);
         }
     }
 
@@ -89,17 +89,17 @@ public class FortunePanel : MonoBehaviour
             }
             // The int Range gives 1 to 9999, which the modulo turns into a valid index. For
             // example, 9999 % 40 = 39.
-            int _rand = UnityEngine.Random.Range(1, 10000) % fortuneMessageIds.Count;
-            string idString = fortuneMessageIds[_rand];
+            int randomIndex = UnityEngine.Random.Range(1, 10000) % fortuneMessageIds.Count;
+            string idString = fortuneMessageIds[randomIndex];
             // Shown entries are removed from both lists together, which keeps the indices aligned
             // and shrinks the pool for the next try.
             if (PlayerPrefs.GetInt("IsThisFortuneShown" + idString, 0) == 1) {
-                fortuneMessageIds.RemoveAt(_rand);
-                fortuneMessages.RemoveAt(_rand);
+                fortuneMessageIds.RemoveAt(randomIndex);
+                fortuneMessages.RemoveAt(randomIndex);
                 continue;
             }
             else {
-                fortuneText.text = fortuneMessages[_rand];
+                fortuneText.text = fortuneMessages[randomIndex];
                 // Marked as shown so that later days skip it.
                 PlayerPrefs.SetInt("IsThisFortuneShown" + idString, 1);
                 break;
@@ -117,17 +117,17 @@ public class FortunePanel : MonoBehaviour
                 ReadCricketFactsXML();
                 foreach (string id in cricketMessageIds) PlayerPrefs.SetInt("IsThisFactShown" + id, 0);
             }
-            int _rand = UnityEngine.Random.Range(1, 10000) % cricketMessageIds.Count;
-            string idString = cricketMessageIds[_rand];
+            int randomIndex = UnityEngine.Random.Range(1, 10000) % cricketMessageIds.Count;
+            string idString = cricketMessageIds[randomIndex];
             if (PlayerPrefs.GetInt("IsThisFactShown" + idString, 0) == 1)
             {
-                cricketMessageIds.RemoveAt(_rand);
-                cricketMessages.RemoveAt(_rand);
+                cricketMessageIds.RemoveAt(randomIndex);
+                cricketMessages.RemoveAt(randomIndex);
                 continue;
             }
             else
             {
-                cricketFactText.text = cricketMessages[_rand];
+                cricketFactText.text = cricketMessages[randomIndex];
                 PlayerPrefs.SetInt("IsThisFactShown" + idString, 1);
                 break;
             }

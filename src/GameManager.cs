@@ -231,8 +231,8 @@ public class GameManager : MonoBehaviour
         yield return null;
         while (gameObject.activeSelf)
         {
-            float rand1 = UnityEngine.Random.Range(50, 90);
-            yield return new WaitForSeconds(rand1);
+            float delay = UnityEngine.Random.Range(50, 90);
+            yield return new WaitForSeconds(delay);
             // Spawns only when the pickup is hidden and its effect is not already running.
             if (!powerUp_Cashpack.activeSelf && !powerUp_Cashpack.GetComponent<PowerUp>().IsActive())
             {

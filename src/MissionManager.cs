@@ -147,25 +147,25 @@ public class MissionManager : MonoBehaviour {
 
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.LoadXml(textAsset.text);
-		XmlNodeList equipmentlist = xmlDoc.GetElementsByTagName("Mission");
-		for (int i = 0; i < equipmentlist.Count; i++) {
+		XmlNodeList missionNodes = xmlDoc.GetElementsByTagName("Mission");
+		for (int i = 0; i < missionNodes.Count; i++) {
 			if (missions [i] == null) {
 				missions [i] = new Mission ();
 			}
-			XmlNode equipmentItem = equipmentlist[i];
-			XmlNode idValue = equipmentItem.SelectSingleNode("UniqueId");
+			XmlNode missionNode = missionNodes[i];
+			XmlNode idValue = missionNode.SelectSingleNode("UniqueId");
 			missions[i].SetId(idValue.InnerText);
 
-			XmlNode missionDes = equipmentItem.SelectSingleNode("MissionDes");
+			XmlNode missionDes = missionNode.SelectSingleNode("MissionDes");
 			missions[i].SetMissionDescription(missionDes.InnerText);
 
-			XmlNode minGoal = equipmentItem.SelectSingleNode("MinGoal");
+			XmlNode minGoal = missionNode.SelectSingleNode("MinGoal");
 			missions[i].SetMissionMinGoal(minGoal.InnerText);
 
-			XmlNode maxGoal = equipmentItem.SelectSingleNode("MaxGoal");
+			XmlNode maxGoal = missionNode.SelectSingleNode("MaxGoal");
 			missions[i].SetMissionMaxGoal(maxGoal.InnerText);
 
-			XmlNode probablity = equipmentItem.SelectSingleNode("Probability");
+			XmlNode probablity = missionNode.SelectSingleNode("Probability");
 			missions[i].SetProbablity(probablity.InnerText);
 
 			// The key is built from the Mission object's string form, not its id, so it depends on
@@ -239,69 +239,69 @@ public class MissionManager : MonoBehaviour {
 	/// and advances the mission number; returns whether the mission was completed by this call.
 	/// </summary>
 	public bool CheckForMissionCompletion() {
-		bool val = false;
+		bool isCompleted = false;
 		switch(activeMission.GetId()) {
 		case "SCORE_50_IN_X_BALLS":
 			// Both runs and balls must hold: the goal here is the maximum number of balls allowed.
 			if (ScoreManager.instance.levelRuns >= 50 && ScoreManager.instance.numOfBallPlayedinSession <= activeMission.GetCurrentMissionGoal()) {
-				val = true;
+				isCompleted = true;
 			}
 			break;
 		case "SCORE_100_IN_X_BALLS":
 			if (ScoreManager.instance.levelRuns >= 100 && ScoreManager.instance.numOfBallPlayedinSession <= activeMission.GetCurrentMissionGoal()) {
-				val = true;
+				isCompleted = true;
 			}
 			break;
 		
 		case "GET_X_HOMERUNS_IN_A_GAME":
 			if (PlayerPrefs.GetInt("numOfHomeRunsInAGame", 0) >= activeMission.GetCurrentMissionGoal()) {
-				val = true;
+				isCompleted = true;
 				PlayerPrefs.SetInt ("numOfHomeRunsInAGame", 0);
 			}
 			break;
 
 		case "GET_X_FOURS_IN_A_GAME":
 			if (PlayerPrefs.GetInt("numOfFOURInAGame", 0) >= activeMission.GetCurrentMissionGoal()) {
-				val = true;
+				isCompleted = true;
 				PlayerPrefs.SetInt ("numOfFOURInAGame", 0);
 			}
 			break;
 
 		case "GET_X_HOMERUNS_IN_A_ROW":
 			if (PlayerPrefs.GetInt("numOfHomeRunsInARow", 0) >= activeMission.GetCurrentMissionGoal()) {
-				val = true;
+				isCompleted = true;
 				PlayerPrefs.SetInt ("numOfHomeRunsInARow", 0);
 			}
 			break;
 
 		case "SCORE_X_RUNS_IN_A_GAME":
 			if (ScoreManager.instance.levelRuns >= activeMission.GetCurrentMissionGoal()) {
-				val = true;
+				isCompleted = true;
 			}
 			break;
 
 		case "PLAY_X_GAMES":
 			if (instance.numOfGamesPlayed >= activeMission.GetCurrentMissionGoal()) {
-				val = true;
+				isCompleted = true;
 			}
 			break;
 
 		case "GET_X_PERFECT_HITS_TOTAL":
 			if (PlayerPrefs.GetInt("numOfPerfectHitsTotal", 0) >= activeMission.GetCurrentMissionGoal()) {
-				val = true;
+				isCompleted = true;
 				PlayerPrefs.SetInt ("numOfPerfectHitsTotal", 0);
 			}
 			break;
 
 		case "PLAY_X_SECONDS_IN_A_GAME":
 			if (totalTimeUsed >= activeMission.GetCurrentMissionGoal()) {
-				val = true;
+				isCompleted = true;
 			}
 			break;
 		
 		case "SCORE_X_RUNS_TOTAL":
 			if (PlayerPrefs.GetInt("TotalRunsForMissions", 0) >= activeMission.GetCurrentMissionGoal()) {
-				val = true;
+				isCompleted = true;
 				PlayerPrefs.SetInt ("TotalRunsForMissions", 0);
 			}
 			break;
@@ -311,7 +311,7 @@ public class MissionManager : MonoBehaviour {
 			break;
 		}
 
-		if (val == true) {
+		if (isCompleted == true) {
 			isActiveMissionCompleted = true;
 			PlayerPrefs.SetInt("isActiveMissionCompleted", 1);
 			activeMission.MarkCompleteStatus (true);
@@ -326,13 +326,13 @@ public class MissionManager : MonoBehaviour {
 	/// after exclusion sum 100, so each step adds weight * 1; a roll of 35 lands on the third.
 	/// </summary>
 	public Mission GetNextMissionType() {
-		List<string> ll = new List<string> ();
+		List<string> missionIds = new List<string> ();
 		List<int> probablities = new List<int> ();
 		int sum = 0;
 		for (int i = 0; i < TOTAL_MISSIONS; i++) {
 			Debug.LogError ("missions[i].GetId():" + missions [i].GetId () + ":" + prevMissionID1);
 			if (!prevMissionID1.Equals (missions [i].GetId ())) {
-				ll.Add (missions [i].GetId ());
+				missionIds.Add (missions [i].GetId ());
 				probablities.Add (missions [i].GetProbablity ());
 				sum = sum + missions [i].GetProbablity ();
 			}
@@ -342,12 +342,12 @@ public class MissionManager : MonoBehaviour {
 		// The int overload of Range excludes its max, so the roll is 1 to 99.
 		float random = UnityEngine.Random.Range(1,100);
 		float sumRandom = 0;
-		for (int i = 0; i < ll.Count; i++) {
+		for (int i = 0; i < missionIds.Count; i++) {
 			sumRandom = sumRandom + (probablities [i] * precentage);
 			if (random <= sumRandom) {
-				prevMissionID1 = ll [i];
+				prevMissionID1 = missionIds [i];
 				Debug.LogError ("saving prevMissionID1:" + prevMissionID1);
-				return GetMission (ll [i]);
+				return GetMission (missionIds [i]);
 			}
 		}
 

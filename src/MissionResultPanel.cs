@@ -65,8 +65,8 @@ public class MissionResultPanel : MonoBehaviour {
 	void OnEnable() {
 		adItem = MyCrossPromotion.instance.GetInplayAdObject ();
 		if (adItem.squareImage != null) {
-			var b = Sprite.Create (adItem.squareImage, new Rect (0, 0, adItem.squareImage.width, adItem.squareImage.height), Vector2.zero);
-			myGameButton.GetComponent <Image> ().sprite = b;
+			var myGameSprite = Sprite.Create (adItem.squareImage, new Rect (0, 0, adItem.squareImage.width, adItem.squareImage.height), Vector2.zero);
+			myGameButton.GetComponent <Image> ().sprite = myGameSprite;
 		}
 
 		GoogleAnalyticsV4.instance.LogScreen ("MissionResult");

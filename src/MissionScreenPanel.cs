@@ -38,8 +38,8 @@ public class MissionScreenPanel : MonoBehaviour {
 
 		adItem = MyCrossPromotion.instance.GetInplayAdObject ();
 		if (adItem.squareImage != null) {
-			var b = Sprite.Create (adItem.squareImage, new Rect (0, 0, adItem.squareImage.width, adItem.squareImage.height), Vector2.zero);
-			myGameButton.GetComponent <Image> ().sprite = b;
+			var myGameSprite = Sprite.Create (adItem.squareImage, new Rect (0, 0, adItem.squareImage.width, adItem.squareImage.height), Vector2.zero);
+			myGameButton.GetComponent <Image> ().sprite = myGameSprite;
 		}
 	}
 

@@ -19,7 +19,7 @@ public class OpponentBall : MonoBehaviour
     [HideInInspector]
     public float deltaYPos;
     private float CONST_DELTA_TIME = 0.0165f, BALL_VELOCITY_REDUCING_CONST = 0.165f, facIncre = 0.1f, decFactor = 0.02f;
-    private float i, j;
+    private float i, hitProgress;
     private BoxCollider box;
     private Vector3 ballingEndPoint;
     private bool isTuppaDone;
@@ -57,7 +57,7 @@ public class OpponentBall : MonoBehaviour
     public void Init()
     {
         i = 0f;
-        j = 0f;
+        hitProgress = 0f;
         cleanBold = false;
         ballState = OpponentBallManager.OpponentBallState.IDLE;
         trail.SetActive(false);
@@ -71,7 +71,7 @@ public class OpponentBall : MonoBehaviour
 
     void Update()
     {
-        // While paused, j does not advance, so the flight resumes from where it stopped.
+        // While paused, hitProgress does not advance, so the flight resumes where it stopped.
         if (GameManager.instance.isGamePaused)
         {
             return;
@@ -82,10 +82,10 @@ public class OpponentBall : MonoBehaviour
         else if (ballState == OpponentBallManager.OpponentBallState.MOVING_AFTER_HIT)
         {
             //it is handled here
-            j += Time.deltaTime * 100 / 50;
-            // j grows by 2 per second, so the ball reaches ballResultTarget in 0.5 s. Lerp clamps
-            // j above 1, which holds the ball at the target.
-            transform.localPosition = Vector3.Lerp(OpponentBallManager.instance.ballHitPos, OpponentBallManager.instance.ballResultTarget, j);
+            hitProgress += Time.deltaTime * 100 / 50;
+            // hitProgress grows by 2 per second, so the ball reaches ballResultTarget in 0.5 s. Lerp
+            // clamps hitProgress above 1, which holds the ball at the target.
+            transform.localPosition = Vector3.Lerp(OpponentBallManager.instance.ballHitPos, OpponentBallManager.instance.ballResultTarget, hitProgress);
             // The ball resets only after leaving the opponent screen's rectangle around
             // opponentGameScreenPos. A target inside that rectangle leaves the ball parked there.
             if (transform.localPosition.x > (MultiplayerManager.instance.opponentGameScreenPos.x + MultiplayerManager.instance.opponentScreen_HORIZONTAL_SIZE_3D / 2) ||
